@@ -31,7 +31,7 @@ namespace NationalInstruments.Skyline.TestMonitorClient
         /// 1) Marks stale System Socket Status tags as disabled
         /// 2) Creates a new tag for the incoming test socket.
         /// </summary>
-        public SocketStatusManager(string resultId, ResultCreateRequest result, string hostname, StatusType initialStatus = StatusType.RUNNING)
+        public SocketStatusManager(string resultId, ResultCreateRequest result, string hostname, StatusType initialStatus = StatusType.Running)
         {
             // Set before the feature check so CurrentStatus returns the initial status even when
             // no tag is ever created.
@@ -272,7 +272,7 @@ namespace NationalInstruments.Skyline.TestMonitorClient
                     String = newStatus.ToString()
                 }
             };
-            // The value is written as the enum name, for example "RUNNING".
+            // The value is written as the enum name, for example "Running".
             Update upTagValue = new Update
             {
                 Path = path,

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using NationalInstruments.MessageBus;
 using NationalInstruments.Skyline.SkylineMessageLibrary.SmtpMessages;
 using NationalInstruments.Skyline.SkylineMessageLibrary.TestMonitorMessages;
 using NationalInstruments.Skyline.SkylineUtilities;
@@ -217,7 +216,7 @@ namespace NationalInstruments.Skyline.TestMonitorClient.Steps
                     }
 
                     break;
-                case StatusType.Errored:
+                case StatusType.Error:
                     if (email.Options.HasFlag(DelayedEmailOptions.SendOnErrored))
                     {
                         reporter.TestMonitor.SendCompletionEmail(email.ResultId, new List<string> { email.Address }, null, email.TemplateId, email.AddressGroupId);

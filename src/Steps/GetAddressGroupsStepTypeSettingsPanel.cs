@@ -1,5 +1,4 @@
 using NationalInstruments;
-using NationalInstruments.ReportingHelpers;
 using NationalInstruments.ServiceClient.TestAutomation.TestMonitorClient;
 using NationalInstruments.Skyline.TestMonitorClient;
 using NationalInstruments.Skyline.TestMonitorClient.Steps;

@@ -1,4 +1,3 @@
-using NationalInstruments.ReportingHelpers;
 using NationalInstruments.ServiceClient.TestAutomation.TestMonitorClient;
 using NationalInstruments.Skyline.TestMonitorClient;
 using NationalInstruments.Skyline.TestMonitorClient.Steps;
