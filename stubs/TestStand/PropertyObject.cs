@@ -147,7 +147,6 @@ namespace NationalInstruments.TestStand.Interop.API
             {
                 throw new COMException($"Offset {arrayOffset} is out of the bounds of '{Name}'.", UnknownPropertyError);
             }
-            newValue.Name = $"[{arrayOffset}]";
         }
 
         /// <summary>
