@@ -108,6 +108,7 @@ namespace Example
             if (execution["reportFile"] != null)
             {
                 string reportPath = Path.GetFullPath((string)execution["reportFile"]);
+                Directory.CreateDirectory(Path.GetDirectoryName(reportPath));
                 File.WriteAllLines(reportPath, execution["steps"].Select(s => $"{s["result"]["TS"]["StepName"]}: {s["result"]["Status"]}"));
                 var perSocket = new JArray(Enumerable.Range(0, socket + 1).Select(i => new JObject { ["Path"] = i == socket ? reportPath : "" }));
                 PropertyObject plugins = PropertyObject.FromToken(new JArray(new JObject

@@ -91,7 +91,10 @@ namespace Stubs.Server
 
         public List<TestMonitorSendResultEmailRoutedMessage> Emails => Read(() => _emails.Select(Copy).ToList());
 
-        public List<StoredFile> Files => Read(() => _files.Select(f => new StoredFile { Id = f.Id, Properties = new Dictionary<string, string>(f.Properties), Data = f.Data }).ToList());
+        /// <summary>
+        /// The files whose last packet has arrived.
+        /// </summary>
+        public List<StoredFile> Files => Read(() => _files.Where(f => f.Complete).Select(f => new StoredFile { Id = f.Id, Properties = new Dictionary<string, string>(f.Properties), Data = f.Data }).ToList());
 
         public TestDataServer Start(string host, int port)
         {
