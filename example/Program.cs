@@ -123,7 +123,7 @@ namespace Example
             reporter.Dispose();
             reporter.Shutdown();
 
-            Console.WriteLine($"Locals: {context.GetPropertyObject("Locals", 0).ToJson()}");
+            Console.WriteLine($"Locals: {context.GetPropertyObject("Locals", 0).ToJson().ToString(Newtonsoft.Json.Formatting.None)}");
             return 0;
         }
 

@@ -2,7 +2,7 @@
 // call runner that does what the adapter does for a step. It finds the class, takes its static Instance
 // (or makes a new object), invokes the method with the step's arguments (a SequenceContext parameter
 // gets the step's context), keeps that context reachable while the call runs, and writes the return
-// and out values into the step result. A thrown exception sets the step status to Error.
+// and out values into the step result (a copy, for a property object). A thrown exception sets the step status to Error.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -118,7 +118,7 @@ namespace NationalInstruments
                 case null:
                     break;
                 case PropertyObject propertyObject:
-                    stepResult.SetPropertyObject(name, insert, propertyObject);
+                    stepResult.SetPropertyObject(name, insert, PropertyObject.FromToken(propertyObject.ToJson()));
                     break;
                 case bool flag:
                     stepResult.SetValBoolean(name, insert, flag);
