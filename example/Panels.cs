@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using NationalInstruments.Skyline.TestMonitorClient;
 using NationalInstruments.TestStand.Interop.API;
@@ -18,8 +19,18 @@ namespace Example
         {
             var engine = new Engine();
             var tabs = new TabControl { Dock = DockStyle.Fill };
-            var infoTypes = typeof(Reporter).Assembly.GetTypes()
-                .Where(type => typeof(StepTypeEditPanelTabInfo).IsAssignableFrom(type) && !type.IsAbstract)
+            Type[] types;
+            try
+            {
+                types = typeof(Reporter).Assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException exception)
+            {
+                // Mono has no WPF: the options dialog's types do not load, the panels' do.
+                types = exception.Types.Where(type => type != null).ToArray();
+            }
+            var infoTypes = types
+                .Where(type => type.BaseType == typeof(StepTypeEditPanelTabInfo))
                 .OrderBy(type => type.Name);
             foreach (Type infoType in infoTypes)
             {
@@ -34,7 +45,7 @@ namespace Example
                 panel.Bind(engine, PropertyObject.FromToken(step?["properties"] ?? new JObject()));
             }
 
-            var form = new Form { Text = "Step settings panels", Width = 480, Height = 320 };
+            var form = new Form { Text = "Step settings panels", Width = 640, Height = 320 };
             form.Controls.Add(tabs);
             return form;
         }

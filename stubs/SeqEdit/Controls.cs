@@ -83,7 +83,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
         private void ShowValidity()
         {
-            BackColor = AllowEmpty || Text.Length > 0 ? SystemColors.Window : Color.MistyRose;
+            BackColor = AllowEmpty || Text.Length > 0 ? Color.Empty : Color.MistyRose;
         }
     }
 
