@@ -114,8 +114,9 @@ namespace NationalInstruments.Skyline.TestMonitorClient
             },
             TaskContinuationOptions.OnlyOnRanToCompletion);
 
-            // Return control as soon as either upload occurs or exception is encountered
-            return Task.WhenAny(uploadResult, handleException);
+            // Return control once the upload or the exception handling has run; the continuation
+            // that does not apply is cancelled, so waiting for both ends when the other finishes.
+            return Task.WhenAll(uploadResult, handleException).ContinueWith(_ => { });
         }
 
         private string ParseFileIdFromUri(string uri)
