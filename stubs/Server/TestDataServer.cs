@@ -199,10 +199,7 @@ namespace Stubs.Server
             if (update.Properties != null)
             {
                 result.Properties = replace ? new Dictionary<string, string>() : result.Properties;
-                foreach (var property in update.Properties)
-                {
-                    result.Properties[property.Key] = property.Value;
-                }
+                SetProperties(result.Properties, update.Properties);
             }
             return null;
         }
@@ -257,10 +254,7 @@ namespace Stubs.Server
                 _tags.Add(new StoredTag { Tag = tag });
                 return;
             }
-            foreach (var property in tag.Properties ?? new Dictionary<string, string>())
-            {
-                stored.Tag.Properties[property.Key] = property.Value;
-            }
+            SetProperties(stored.Tag.Properties, tag.Properties);
             stored.Tag.Keywords = Merge(stored.Tag.Keywords, tag.Keywords, false);
         }
 
@@ -330,10 +324,7 @@ namespace Stubs.Server
             {
                 return new FileUpdateMetadataResponse { Error = new Error(NotFound, $"No file has the id '{update.Id}'.") };
             }
-            foreach (var property in update.Properties ?? new Dictionary<string, string>())
-            {
-                file.Properties[property.Key] = property.Value;
-            }
+            SetProperties(file.Properties, update.Properties);
             return new FileUpdateMetadataResponse();
         }
 
@@ -383,6 +374,14 @@ namespace Stubs.Server
                 response.Error = new Error(NotFound, string.Join(" ", errors.Select(e => e.Message)));
             }
             return response;
+        }
+
+        private static void SetProperties(Dictionary<string, string> properties, Dictionary<string, string> added)
+        {
+            foreach (var property in added ?? new Dictionary<string, string>())
+            {
+                properties[property.Key] = property.Value;
+            }
         }
 
         private static List<string> Merge(List<string> existing, List<string> added, bool replace)
