@@ -72,6 +72,19 @@ namespace Example
             }
             reporter.GetTestStandStatusLocalizationSettings("Done", "Skipped", "Passed", "Failed", "Error", "Running", "Looping", "Terminated", "Waiting");
             reporter.InitializeForResult();
+            if ((string)execution["processModel"] == "Batch")
+            {
+                // The batch's first socket creates the id; a socket that joins a batch is given it.
+                string batchId = (string)execution["batchId"];
+                if (batchId != null)
+                {
+                    reporter.SetCurrentBatchId(batchId);
+                }
+                else
+                {
+                    reporter.CreateBatchId();
+                }
+            }
 
             var context = new SequenceContext(new Engine());
             context.SetPropertyObject("Locals", Insert, PropertyObject.FromToken(execution["locals"] ?? new JObject()));

@@ -1,7 +1,9 @@
+using System;
 using System.Linq;
 using NationalInstruments.Skyline.SkylineMessageLibrary.TestMonitorMessages;
 using NationalInstruments.Skyline.TestMonitorClient;
 using NationalInstruments.TestStand.Interop.API;
+using Newtonsoft.Json.Linq;
 using Xunit;
 using static TestMonitorClient.Tests.Harness;
 
@@ -67,6 +69,20 @@ namespace TestMonitorClient.Tests
 
                 Status status = harness.Server.Steps.Single(s => s.StepId == "2").Status;
                 Assert.Equal((StatusType.Custom, "Retried"), (status.StatusType, status.StatusName));
+            }
+        }
+
+        [Theory]
+        [InlineData("batch-42")]
+        [InlineData(null)]
+        public void BatchProcessModelGivesTheResultTheBatchIdSetOrCreated(string batchId)
+        {
+            using (var harness = new Harness())
+            {
+                harness.Run(new JObject { ["processModel"] = "Batch", ["batchId"] = batchId }, Step(1, 0, "Passed"));
+
+                string resultBatchId = Assert.Single(harness.Server.Results).Properties["nitmBatchId"];
+                Assert.True(batchId == null ? Guid.TryParse(resultBatchId, out _) : resultBatchId == batchId, resultBatchId);
             }
         }
 
