@@ -127,7 +127,7 @@ namespace NationalInstruments.Skyline.TestMonitorClient
             {
                 AddError($"{exception.Error.Name}: {exception.Error.Info}");
             }
-            catch (Exception exception) when (exception is IOException || exception is UnauthorizedAccessException || exception is TimeoutException)
+            catch (Exception exception) when (exception is IOException || exception is UnauthorizedAccessException)
             {
                 AddError(exception.Message);
             }

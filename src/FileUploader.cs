@@ -38,9 +38,9 @@ namespace NationalInstruments.Skyline.TestMonitorClient
         /// <returns>File ID or null if something goes wrong</returns>
         public string UploadFile(string path)
         {
+            using (AutoResetEvent fileCompleteWait = new AutoResetEvent(false))
             using (MessageService messageService = new MessageService("TestStandPluginFileClient"))
             {
-                AutoResetEvent fileCompleteWait = new AutoResetEvent(false);
                 bool hasError = false;
                 // The callback is registered before any data is sent so the completion message
                 // cannot be missed.
@@ -57,7 +57,12 @@ namespace NationalInstruments.Skyline.TestMonitorClient
                         { "nitmSource", "niteststand" }
                     },
                     true);
-                var sendResponse = messageService.PublishSynchronousMessage(sendRequest, 30 * 1000).ToFileSendResponse();
+                // No response within the timeout gives no file.
+                var sendResponse = messageService.PublishSynchronousMessage(sendRequest, 30 * 1000)?.ToFileSendResponse();
+                if (sendResponse == null)
+                {
+                    return null;
+                }
                 string id = sendResponse.Id;
 
                 using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
@@ -101,9 +106,7 @@ namespace NationalInstruments.Skyline.TestMonitorClient
                     var finalResponse = messageService.PublishSynchronousMessage(new FilePacketRoutedMessage(sendResponse, sendResponse.Id, numChunks, true, dataBuffer), 30 * 1000);
                     if (finalResponse == null || finalResponse.HasError)
                     {
-                        // This failure returns an empty string, while the other failures return
-                        // null.
-                        return string.Empty;
+                        return null;
                     }
 
                     // Waits up to 30 seconds for the completion callback, which also reports any

@@ -95,7 +95,7 @@ namespace NationalInstruments.Skyline.TestMonitorClient
                     _reporter.TraceLogger.Error($"Exception while generating assets report: {ex.ToString()}");
                 }
             }, 
-            TaskContinuationOptions.NotOnRanToCompletion);
+            TaskContinuationOptions.NotOnRanToCompletion).Unwrap();
 
             // Every result gets the same single report ID; an empty resultIds sends an empty
             // update list.
@@ -112,11 +112,18 @@ namespace NationalInstruments.Skyline.TestMonitorClient
                 }
                 _reporter.TestMonitor.UpdateTestResults(updates);
             },
-            TaskContinuationOptions.OnlyOnRanToCompletion);
+            TaskContinuationOptions.OnlyOnRanToCompletion).Unwrap();
 
-            // Return control once the upload or the exception handling has run; the continuation
-            // that does not apply is cancelled, so waiting for both ends when the other finishes.
-            return Task.WhenAll(uploadResult, handleException).ContinueWith(_ => { });
+            // Return control once the upload or the exception handling has run to its end; the
+            // continuation that does not apply is cancelled, which is dropped, and an upload error
+            // is passed on to the caller.
+            return Task.WhenAll(uploadResult, handleException).ContinueWith(task =>
+            {
+                if (!task.IsCanceled)
+                {
+                    task.GetAwaiter().GetResult();
+                }
+            });
         }
 
         private string ParseFileIdFromUri(string uri)

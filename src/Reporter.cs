@@ -294,17 +294,20 @@ namespace NationalInstruments.Skyline.TestMonitorClient
                 if (GlobalPluginOptions.Instance.DataReportingFeatureEnabled)
                 {
                     var error = _testMonitor.CreateTestResult(_result, out var createdResult);
-                    // createdResult is read before the error is checked, so its Id and StartedAt
-                    // are taken even when the create reports an error.
-                    _resultId = createdResult.Id;
-                    _overallCreatedResultIds.Add(createdResult.Id);
-                    // Step start times are offsets from this value, so it must be the service's
-                    // start time before any step is converted.
-                    _result.StartedAt = createdResult.StartedAt;
+                    // createdResult is only read when the create reports no error; on an error it
+                    // is null.
                     if (error is object)
                     {
                         errorOccurred = true;
                         errorMessage = error.Code.Message;
+                    }
+                    else
+                    {
+                        _resultId = createdResult.Id;
+                        _overallCreatedResultIds.Add(createdResult.Id);
+                        // Step start times are offsets from this value, so it must be the service's
+                        // start time before any step is converted.
+                        _result.StartedAt = createdResult.StartedAt;
                     }
                 }
 

@@ -1,4 +1,4 @@
-using System.Collections.Generic;
+using System.Collections.Concurrent;
 
 namespace NationalInstruments.Skyline.TestMonitorClient
 {
@@ -9,13 +9,16 @@ namespace NationalInstruments.Skyline.TestMonitorClient
     {
         private static volatile ReporterRegistry _instance;
 
-        private Dictionary<int, Reporter> _registry;
+        /// <summary>
+        /// Concurrent, as parallel sockets register and unregister their reporters at once.
+        /// </summary>
+        private ConcurrentDictionary<int, Reporter> _registry;
 
         internal event OnRegistrationChangedHandler OnRegistrationChanged;
 
         private ReporterRegistry()
         {
-            _registry = new Dictionary<int, Reporter>();
+            _registry = new ConcurrentDictionary<int, Reporter>();
         }
 
         /// <summary>
@@ -70,7 +73,7 @@ namespace NationalInstruments.Skyline.TestMonitorClient
                 // Handlers run while the reporter is still in the registry, so they can still look
                 // it up.
                 OnRegistrationChanged?.Invoke(reporter.Socket);
-                _registry.Remove(reporter.Socket);
+                _registry.TryRemove(reporter.Socket, out _);
             }
         }
 

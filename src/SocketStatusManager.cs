@@ -47,9 +47,9 @@ namespace NationalInstruments.Skyline.TestMonitorClient
             _tagIngestion = new TagIngestionAmqpApi();
 
             // TS has no concept of test socket index, so we do have to assume the first socket is index 0.
-            if (!result.Properties.TryGetValue("nitmTestSocketIndex", out string testSocketIndex))
+            if (result.Properties == null || !result.Properties.TryGetValue("nitmTestSocketIndex", out string testSocketIndex))
             {
-                // A missing index maps to socket 0, giving a path such as
+                // A missing index, or no properties at all, maps to socket 0, giving a path such as
                 // "SYS1.TestMonitor.0.Status".
                 testSocketIndex = "0";
             }

@@ -69,6 +69,19 @@ namespace TestMonitorClient.Tests
         }
 
         [Fact]
+        public void UploadThatTheServerDoesNotAnswerGivesNoFileId()
+        {
+            using (var harness = new Harness())
+            {
+                string path = harness.WriteFile("a.txt", new byte[] { 1 });
+                SystemControl.Initialize("skyline_master", true);
+                harness.Server.Dispose();
+
+                Assert.Null(CustomFileUploadSingleton.Instance.Upload(path));
+            }
+        }
+
+        [Fact]
         public void ReportsAreAttachedToEveryResultTheReporterMade()
         {
             var seed = JObject.Parse(@"{ ""systems"": [ { ""Id"": ""tester-01"" } ], ""assets"": [ { ""Id"": ""dmm-7"", ""Location"": { ""MinionId"": ""tester-01"" } } ] }");

@@ -1,7 +1,11 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
+using NationalInstruments.Skyline.MessageBus;
+using NationalInstruments.Skyline.SkylineMessageLibrary.SmtpMessages;
 using NationalInstruments.Skyline.SkylineMessageLibrary.TestMonitorMessages;
 using NationalInstruments.Skyline.TestMonitorClient;
+using NationalInstruments.Skyline.TestMonitorClient.Api;
 using NationalInstruments.TestStand.Interop.API;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -83,6 +87,47 @@ namespace TestMonitorClient.Tests
 
                 string resultBatchId = Assert.Single(harness.Server.Results).Properties["nitmBatchId"];
                 Assert.True(batchId == null ? Guid.TryParse(resultBatchId, out _) : resultBatchId == batchId, resultBatchId);
+            }
+        }
+
+        [Fact]
+        public void ServerThatStopsBeforeTheResultIsCreatedGivesAnErrorAndNoResult()
+        {
+            using (var harness = new Harness())
+            {
+                var reporter = new Reporter(out _, out _, out _);
+                reporter.Initialize(out _, out _, out _);
+                reporter.CreateMessageService(out _, out _, out _);
+                reporter.GetTestStandStatusLocalizationSettings("Done", "Skipped", "Passed", "Failed", "Error", "Running", "Looping", "Terminated", "Waiting");
+                reporter.InitializeForResult();
+                harness.Server.Dispose();
+
+                reporter.ProcessResultData(PropertyObject.FromJson("[]"), PropertyObject.FromJson(@"{ ""Hours"": 10, ""Minutes"": 0, ""Seconds"": 0, ""Milliseconds"": 0 }"),
+                    PropertyObject.FromJson(@"{ ""Year"": 2026, ""Month"": 12, ""MonthDay"": 14 }"),
+                    PropertyObject.FromJson(@"{ ""SerialNumber"": ""SN-1"", ""PartNumber"": , BatchSerialNumber: , ""TestSocketIndex"": 0 }"),
+                    PropertyObject.FromJson("[]"), "BoardTest.seq", "operator1", "Sequential", 1, out bool errorOccurred, out _, out string errorMessage);
+
+                Assert.True(errorOccurred);
+                Assert.NotNull(errorMessage);
+                Assert.Null(reporter.GetCurrentResultId());
+            }
+        }
+
+        [Fact]
+        public async Task ReplyThatArrivesWhileItsRequestWaitsCompletesItAndLeavesDispatchWorking()
+        {
+            using (var harness = new Harness(JObject.Parse(@"{ ""templates"": [ { ""Id"": ""tpl-1"", ""Name"": ""Run Finished"" } ] }")))
+            {
+                SystemControl.Initialize("skyline_master", true);
+                var messenger = new Messenger("TestStandPluginDataReportingClient");
+                var request = new SmtpGetTemplateListItemsRequest();
+                harness.Server.Dispose();
+                Task<GenericMessage> reply = await Task.Factory.StartNew(() => messenger.PublishRequestAsync<SmtpGetTemplateListItemsResponse>(request));
+                harness.Server.Start("localhost", 5673);
+
+                messenger.PublishRequest(request);
+
+                Assert.Equal("tpl-1", (await reply).ToSmtpGetTemplateListItemsResponse().Templates.Single().Id);
             }
         }
 

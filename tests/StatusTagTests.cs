@@ -1,4 +1,8 @@
 using System.Linq;
+using NationalInstruments.Skyline.MessageBus;
+using NationalInstruments.Skyline.SkylineMessageLibrary.TestMonitorMessages;
+using NationalInstruments.Skyline.TestMonitorClient;
+using NationalInstruments.TestStand.Interop.API;
 using Newtonsoft.Json.Linq;
 using Xunit;
 using static TestMonitorClient.Tests.Harness;
@@ -21,6 +25,22 @@ namespace TestMonitorClient.Tests
                 Assert.Equal("Failed", tag.Value.Value.String);
                 Assert.Equal(harness.Server.Results.Single().Id, tag.Tag.Properties["nitmResultId"]);
                 Assert.Contains("nitmSocketStatus", tag.Tag.Keywords);
+            }
+        }
+
+        [Fact]
+        public void ResultWithoutPropertiesGivesTheTagOfSocketZero()
+        {
+            using (var harness = new Harness())
+            {
+                GlobalPluginOptions.Instance.LoadPersistedOptionsFromTestStand(PropertyObject.FromJson(
+                    @"{ ""ReportData"": true, ""SetSystemStatusTags"": true, ""UploadReportFile"": false, ""UploadTestStandReports"": false, ""UploadSystemSoftwareReports"": false, ""UploadAssetReports"": false }"));
+                SystemControl.Initialize("skyline_master", true);
+
+                new SocketStatusManager("result-1", new ResultCreateRequest { SystemId = MinionId }, "host-1").Dispose();
+
+                var tag = Assert.Single(harness.Server.Tags);
+                Assert.Equal(($"{MinionId}.TestMonitor.0.Status", "result-1"), (tag.Tag.Path, tag.Tag.Properties["nitmResultId"]));
             }
         }
 

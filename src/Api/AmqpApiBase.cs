@@ -22,6 +22,7 @@ namespace NationalInstruments.Skyline.TestMonitorClient.Api
             AmqpConnectionManager.Instance.OpenConnection(30000);
 
             Messenger = new Messenger(serviceName);
+            _ownsMessenger = true;
             TraceLogger = Messenger.TraceLogger;
             InfoPoint = Messenger.InfoPoint;
         }
@@ -72,6 +73,12 @@ namespace NationalInstruments.Skyline.TestMonitorClient.Api
         private bool _disposed;
 
         /// <summary>
+        /// Set only when this instance made its messenger; one taken from a provider stays the
+        /// provider's to dispose.
+        /// </summary>
+        private readonly bool _ownsMessenger;
+
+        /// <summary>
         /// Standard dispose pattern; there is no finalizer, so Dispose(false) does nothing.
         /// </summary>
         public void Dispose()
@@ -88,9 +95,11 @@ namespace NationalInstruments.Skyline.TestMonitorClient.Api
             // Guards against a second dispose, so the messenger is disposed only once.
             if (_disposed) return;
 
-            // A messenger supplied by a provider is shared with it, so disposing here disposes the
-            // provider's messenger too.
-            Messenger?.Dispose();
+            // A messenger supplied by a provider is shared with it, so only an own one is disposed.
+            if (_ownsMessenger)
+            {
+                Messenger?.Dispose();
+            }
             _disposed = true;
         }
         #endregion

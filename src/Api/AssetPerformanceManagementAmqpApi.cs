@@ -27,9 +27,16 @@ namespace NationalInstruments.Skyline.TestMonitorClient.Api
         public async Task<string> QueryAssetsForFileIngestionAsync(List<string> ids, QueryAssetsFilter filter) {
             // Only the ids and the filter are set; the other request fields are left null.
             var message = new AssetPerformanceManagementQueryAssetsForFileIngestionRequest(ids, null, null, null, null, filter);
-            var response = await Messenger.PublishRequestAsync<AssetPerformanceManagementQueryAssetsForFileIngestionResponse>(message);
+            GenericMessage response = null;
+            try
+            {
+                response = await Messenger.PublishRequestAsync<AssetPerformanceManagementQueryAssetsForFileIngestionResponse>(message);
+            }
+            catch (TimeoutException)
+            {
+            }
 
-            // A null response is treated as a timeout and raised as RequestTimedOut.
+            // No response in time is raised as RequestTimedOut.
             if (response == null) throw new SkylineException(new Error(NationalInstruments.Skyline.MessageBus.Errors.SkylineErrorCodes.RequestTimedOut));
             if (response.HasError) {
                 throw new SkylineException(response.Error);

@@ -150,8 +150,9 @@ namespace NationalInstruments.Skyline.TestMonitorClient.Api
 				if (_callbacks.TryGetValue(messageType, out List<Action<GenericMessage>> callbacks))
 				{
 					// Callbacks run while the static lock is held, so a callback that blocks
-					// delays all other dispatch and registration.
-					callbacks.ForEach(callback => callback(message));
+					// delays all other dispatch and registration. A copy is walked, so a callback
+					// may unregister itself, as an awaited request's continuation does.
+					callbacks.ToList().ForEach(callback => callback(message));
 				}
 			}
 		}

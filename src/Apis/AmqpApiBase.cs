@@ -14,6 +14,10 @@ namespace NationalInstruments.Skyline.TestMonitorClient.Apis
 		/// </summary>
 		private bool _disposed;
 		/// <summary>
+		/// Indicates whether this instance made its message service, and so disposes it
+		/// </summary>
+		private readonly bool _ownsMessageService;
+		/// <summary>
 		/// Gets the message library instance for this API
 		/// </summary>
 		public MessageService MessageService { get; private set; }
@@ -40,6 +44,7 @@ namespace NationalInstruments.Skyline.TestMonitorClient.Apis
 			AmqpConnectionManager.Instance.OpenConnection(30000);
 
 			MessageService = new MessageService(serviceName);
+			_ownsMessageService = true;
 			TraceLogger = CreateTraceLogger(MessageService);
 
 			InfoPoint = TraceLogger.MakeTracePoint("Info");
@@ -59,8 +64,8 @@ namespace NationalInstruments.Skyline.TestMonitorClient.Apis
 		/// <param name="infoPoint">The information point.</param>
 		protected AmqpApiBase(MessageService messageService, ITraceLogger traceLogger, TracePoint infoPoint)
 		{
-			// Instances built from a provider share its message service, so disposing either one
-			// disposes the service for both.
+			// Instances built from a provider share its message service, which stays the
+			// provider's to dispose.
 			MessageService = messageService;
 			TraceLogger = traceLogger;
 			InfoPoint = infoPoint;
@@ -106,11 +111,11 @@ namespace NationalInstruments.Skyline.TestMonitorClient.Apis
 		/// <param name="disposing">if set to <c>true</c> dispose managed resources.</param>
 		protected virtual void Dispose(bool disposing)
 		{
-			// Only the first explicit dispose releases the message service; finalizer calls and
+			// Only the first explicit dispose releases an own message service; finalizer calls and
 			// repeat calls do nothing.
 			if (!disposing || _disposed) return;
 
-			MessageService?.Dispose();
+			if (_ownsMessageService) MessageService?.Dispose();
 			_disposed = true;
 		}
 

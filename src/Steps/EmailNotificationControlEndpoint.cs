@@ -17,7 +17,8 @@ namespace NationalInstruments.Skyline.TestMonitorClient.Steps
     {
         /// <summary>
         /// Keyed by socket (the socketThread value); each list holds every delayed email registered
-        /// for that socket's current run, in registration order.
+        /// for that socket's current run, in registration order. Locked on each use, as parallel
+        /// sockets share this endpoint.
         /// </summary>
         private Dictionary<int, List<Email>> _delayedEmailRegistry;
 
@@ -164,18 +165,21 @@ namespace NationalInstruments.Skyline.TestMonitorClient.Steps
         /// </summary>
         public void SendDelayedEmails(int socket, StatusType comparisonStatus)
         {
-            if (_delayedEmailRegistry.ContainsKey(socket))
+            lock (_delayedEmailRegistry)
             {
-                var emailsAwaitingSend = _delayedEmailRegistry[socket];
-                if (emailsAwaitingSend != null)
+                if (_delayedEmailRegistry.ContainsKey(socket))
                 {
-                    foreach (var emailEntry in emailsAwaitingSend)
+                    var emailsAwaitingSend = _delayedEmailRegistry[socket];
+                    if (emailsAwaitingSend != null)
                     {
-                        SendDelayedEmail(socket, comparisonStatus, emailEntry);
+                        foreach (var emailEntry in emailsAwaitingSend)
+                        {
+                            SendDelayedEmail(socket, comparisonStatus, emailEntry);
+                        }
                     }
-                }
 
-                _delayedEmailRegistry.Remove(socket);
+                    _delayedEmailRegistry.Remove(socket);
+                }
             }
         }
 
@@ -228,7 +232,10 @@ namespace NationalInstruments.Skyline.TestMonitorClient.Steps
 
         private void OnReporterRegistrationChanged(int socket)
         {
-            _delayedEmailRegistry.Remove(socket);
+            lock (_delayedEmailRegistry)
+            {
+                _delayedEmailRegistry.Remove(socket);
+            }
         }
 
         /// <summary>
@@ -236,17 +243,20 @@ namespace NationalInstruments.Skyline.TestMonitorClient.Steps
         /// </summary>
         private void RegisterForDelayedEmail(int socket, string resultId, string address, string templateId, string addressGroupId, DelayedEmailOptions delayedEmailOptions)
         {
-            if (!_delayedEmailRegistry.ContainsKey(socket))
+            lock (_delayedEmailRegistry)
             {
-                _delayedEmailRegistry[socket] = new List<Email>();
-            }
+                if (!_delayedEmailRegistry.ContainsKey(socket))
+                {
+                    _delayedEmailRegistry[socket] = new List<Email>();
+                }
 
-            _delayedEmailRegistry[socket].Add(new Email { ResultId = resultId,
-                Address = address,
-                TemplateId = templateId,
-                AddressGroupId = addressGroupId,
-                Options = delayedEmailOptions,
-            });
+                _delayedEmailRegistry[socket].Add(new Email { ResultId = resultId,
+                    Address = address,
+                    TemplateId = templateId,
+                    AddressGroupId = addressGroupId,
+                    Options = delayedEmailOptions,
+                });
+            }
         }
 
         /// <summary>
