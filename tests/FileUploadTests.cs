@@ -89,15 +89,12 @@ namespace TestMonitorClient.Tests
             {
                 GlobalPluginOptions.Instance.LoadPersistedOptionsFromTestStand(PropertyObject.FromJson(
                     @"{ ""ReportData"": true, ""SetSystemStatusTags"": false, ""UploadReportFile"": true, ""UploadTestStandReports"": false, ""UploadSystemSoftwareReports"": true, ""UploadAssetReports"": true }"));
-                var reporter = new Reporter(out _, out _, out _);
-                reporter.Initialize(out _, out _, out _);
-                reporter.CreateMessageService(out _, out _, out _);
-                reporter.GetTestStandStatusLocalizationSettings("Done", "Skipped", "Passed", "Failed", "Error", "Running", "Looping", "Terminated", "Waiting");
+                Reporter reporter = StartReporter();
                 foreach (string serialNumber in new[] { "SN-1", "SN-2" })
                 {
                     reporter.InitializeForResult();
-                    ProcessResult(reporter, serialNumber, "[]");
-                    ProcessResult(reporter, serialNumber, @"[ { ""TS"": { ""StepName"": ""Main"", ""Id"": 1, ""StepType"": ""SequenceCall"", ""StartTime"": 0, ""TotalTime"": 1 }, ""Status"": ""Passed"" } ]");
+                    Assert.Null(ProcessResult(reporter, serialNumber, "[]"));
+                    Assert.Null(ProcessResult(reporter, serialNumber, @"[ { ""TS"": { ""StepName"": ""Main"", ""Id"": 1, ""StepType"": ""SequenceCall"", ""StartTime"": 0, ""TotalTime"": 1 }, ""Status"": ""Passed"" } ]"));
                 }
 
                 reporter.ProcessResultsFile();
@@ -108,16 +105,6 @@ namespace TestMonitorClient.Tests
                 Assert.All(harness.Server.Results, result => Assert.Equal(reportIds, result.FileIds.OrderBy(id => id)));
                 Assert.Equal(2, harness.Server.Results.Count);
             }
-        }
-
-        private static void ProcessResult(Reporter reporter, string serialNumber, string deltaResults)
-        {
-            var time = PropertyObject.FromJson(@"{ ""Hours"": 10, ""Minutes"": 0, ""Seconds"": 0, ""Milliseconds"": 0 }");
-            var date = PropertyObject.FromJson(@"{ ""Year"": 2026, ""Month"": 12, ""MonthDay"": 14 }");
-            var uut = PropertyObject.FromJson($@"{{ ""SerialNumber"": ""{serialNumber}"", ""PartNumber"": """", ""BatchSerialNumber"": """", ""TestSocketIndex"": 0 }}");
-            reporter.ProcessResultData(PropertyObject.FromJson(deltaResults), time, date, uut, PropertyObject.FromJson("[0]"),
-                "BoardTest.seq", "operator1", "Sequential", 1, out bool errorOccurred, out _, out string errorMessage);
-            Assert.False(errorOccurred, errorMessage);
         }
     }
 }

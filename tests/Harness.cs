@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using NationalInstruments.Skyline.MessageBus;
+using NationalInstruments.Skyline.TestMonitorClient;
+using NationalInstruments.TestStand.Interop.API;
 using Newtonsoft.Json.Linq;
 using Stubs.Server;
 
@@ -95,6 +97,32 @@ namespace TestMonitorClient.Tests
                 step["call"] = JObject.FromObject(call);
             }
             return step;
+        }
+
+        /// <summary>
+        /// A reporter started as the process model starts one, with its statuses in English.
+        /// </summary>
+        public static Reporter StartReporter()
+        {
+            var reporter = new Reporter(out _, out _, out _);
+            reporter.Initialize(out _, out _, out _);
+            reporter.CreateMessageService(out _, out _, out _);
+            reporter.GetTestStandStatusLocalizationSettings("Done", "Skipped", "Passed", "Failed", "Error", "Running", "Looping", "Terminated", "Waiting");
+            return reporter;
+        }
+
+        /// <summary>
+        /// The process model's ProcessResultData for a UUT on socket 0; returns the error message, or
+        /// null when there is no error.
+        /// </summary>
+        public static string ProcessResult(Reporter reporter, string serialNumber, string deltaResults)
+        {
+            var time = PropertyObject.FromJson(@"{ ""Hours"": 10, ""Minutes"": 0, ""Seconds"": 0, ""Milliseconds"": 0 }");
+            var date = PropertyObject.FromJson(@"{ ""Year"": 2026, ""Month"": 12, ""MonthDay"": 14 }");
+            var uut = PropertyObject.FromJson($@"{{ ""SerialNumber"": ""{serialNumber}"", ""PartNumber"": """", ""BatchSerialNumber"": """", ""TestSocketIndex"": 0 }}");
+            reporter.ProcessResultData(PropertyObject.FromJson(deltaResults), time, date, uut, PropertyObject.FromJson("[0]"),
+                "BoardTest.seq", "operator1", "Sequential", 1, out bool errorOccurred, out _, out string errorMessage);
+            return errorOccurred ? errorMessage ?? "error" : null;
         }
 
         public static object Call(string className, string method, object args) => new { @class = className, method, args };

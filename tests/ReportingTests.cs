@@ -95,20 +95,11 @@ namespace TestMonitorClient.Tests
         {
             using (var harness = new Harness())
             {
-                var reporter = new Reporter(out _, out _, out _);
-                reporter.Initialize(out _, out _, out _);
-                reporter.CreateMessageService(out _, out _, out _);
-                reporter.GetTestStandStatusLocalizationSettings("Done", "Skipped", "Passed", "Failed", "Error", "Running", "Looping", "Terminated", "Waiting");
+                Reporter reporter = StartReporter();
                 reporter.InitializeForResult();
                 harness.Server.Dispose();
 
-                reporter.ProcessResultData(PropertyObject.FromJson("[]"), PropertyObject.FromJson(@"{ ""Hours"": 10, ""Minutes"": 0, ""Seconds"": 0, ""Milliseconds"": 0 }"),
-                    PropertyObject.FromJson(@"{ ""Year"": 2026, ""Month"": 12, ""MonthDay"": 14 }"),
-                    PropertyObject.FromJson(@"{ ""SerialNumber"": ""SN-1"", ""PartNumber"": , BatchSerialNumber: , ""TestSocketIndex"": 0 }"),
-                    PropertyObject.FromJson("[]"), "BoardTest.seq", "operator1", "Sequential", 1, out bool errorOccurred, out _, out string errorMessage);
-
-                Assert.True(errorOccurred);
-                Assert.NotNull(errorMessage);
+                Assert.NotNull(ProcessResult(reporter, "SN-1", "[]"));
                 Assert.Null(reporter.GetCurrentResultId());
             }
         }
