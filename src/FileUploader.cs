@@ -58,7 +58,7 @@ namespace NationalInstruments.Skyline.TestMonitorClient
                     },
                     true);
                 // No response within the timeout gives no file.
-                var sendResponse = messageService.PublishSynchronousMessage(sendRequest, 30 * 1000)?.ToFileSendResponse();
+                var sendResponse = messageService.PublishSynchronousMessage(sendRequest, TestMonitorClientConstants.GlobalDefaultTimeoutMilliseconds)?.ToFileSendResponse();
                 if (sendResponse == null)
                 {
                     return null;
@@ -82,7 +82,7 @@ namespace NationalInstruments.Skyline.TestMonitorClient
                         // checked; the others are sent without waiting.
                         if (i % 10 == 0)
                         {
-                            var response = messageService.PublishSynchronousMessage(new FilePacketRoutedMessage(sendResponse, sendResponse.Id, i, false, dataBuffer), 30 * 1000);
+                            var response = messageService.PublishSynchronousMessage(new FilePacketRoutedMessage(sendResponse, sendResponse.Id, i, false, dataBuffer), TestMonitorClientConstants.GlobalDefaultTimeoutMilliseconds);
                             if (response != null && !response.HasError)
                             {
                                 continue;
@@ -103,15 +103,15 @@ namespace NationalInstruments.Skyline.TestMonitorClient
                     // empty because the size is an exact multiple of the chunk size.
                     dataBuffer = new byte[remainingSize];
                     fs.Read(dataBuffer, 0, remainingSize);
-                    var finalResponse = messageService.PublishSynchronousMessage(new FilePacketRoutedMessage(sendResponse, sendResponse.Id, numChunks, true, dataBuffer), 30 * 1000);
+                    var finalResponse = messageService.PublishSynchronousMessage(new FilePacketRoutedMessage(sendResponse, sendResponse.Id, numChunks, true, dataBuffer), TestMonitorClientConstants.GlobalDefaultTimeoutMilliseconds);
                     if (finalResponse == null || finalResponse.HasError)
                     {
                         return null;
                     }
 
-                    // Waits up to 30 seconds for the completion callback, which also reports any
-                    // ingestion error.
-                    if (!fileCompleteWait.WaitOne(30 * 1000) || hasError)
+                    // Waits up to the default timeout for the completion callback, which also
+                    // reports any ingestion error.
+                    if (!fileCompleteWait.WaitOne(TestMonitorClientConstants.GlobalDefaultTimeoutMilliseconds) || hasError)
                     {
                         return null;
                     }

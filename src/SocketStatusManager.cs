@@ -51,7 +51,7 @@ namespace NationalInstruments.Skyline.TestMonitorClient
             {
                 // A missing index, or no properties at all, maps to socket 0, giving a path such as
                 // "SYS1.TestMonitor.0.Status".
-                testSocketIndex = "0";
+                testSocketIndex = TestMonitorClientConstants.SingleThreadedPathSocketIndex;
             }
 
             // TS has no concept of max active test sockets, so we assume only one is active if the property is not set.
@@ -110,7 +110,7 @@ namespace NationalInstruments.Skyline.TestMonitorClient
             }
 
             // nitmTestSocketCount is optional, so it can default to 1.
-            return "1";
+            return TestMonitorClientConstants.SingleThreadedSocketCount;
         }
 
         /// <summary>
@@ -192,7 +192,7 @@ namespace NationalInstruments.Skyline.TestMonitorClient
                 // uses.
                 if (tag.Properties == null || !tag.Properties.TryGetValue("nitmTestSocketIndex", out string testSocketIndex))
                 {
-                    testSocketIndex = "0";
+                    testSocketIndex = TestMonitorClientConstants.SingleThreadedPathSocketIndex;
                 }
 
                 // The count does not change inside the loop; if it is not an integer, no tag is

@@ -14,12 +14,12 @@ namespace NationalInstruments.Skyline.TestMonitorClient.Api
         #region Constructors
 
         /// <summary>
-        /// Opens the shared AMQP connection with a 30000 ms (30 s) limit before creating a
+        /// Opens the shared AMQP connection, waiting up to the default timeout, before creating a
         /// messenger for serviceName.
         /// </summary>
         protected AmqpApiBase(string serviceName)
         {
-            AmqpConnectionManager.Instance.OpenConnection(30000);
+            AmqpConnectionManager.Instance.OpenConnection(TestMonitorClientConstants.GlobalDefaultTimeoutMilliseconds);
 
             Messenger = new Messenger(serviceName);
             _ownsMessenger = true;

@@ -32,8 +32,8 @@ namespace NationalInstruments.Skyline.TestMonitorClient.Api
 
 		public Messenger(MessageServiceBuilder builder)
 		{
-			// Waits up to 30000 ms for the shared connection before the service is built on it.
-			AmqpConnectionManager.Instance.OpenConnection(30000);
+			// Waits up to the default timeout for the shared connection before the service is built on it.
+			AmqpConnectionManager.Instance.OpenConnection(TestMonitorClientConstants.GlobalDefaultTimeoutMilliseconds);
 			_messageService = new MessageService(builder);
 			TraceLogger = CreateTraceLogger(_messageService);
 			InfoPoint = TraceLogger.MakeTracePoint("Info");

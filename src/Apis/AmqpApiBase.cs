@@ -39,9 +39,9 @@ namespace NationalInstruments.Skyline.TestMonitorClient.Apis
 		protected AmqpApiBase(string serviceName)
 		{
 			// The shared connection is opened before the message service is built, waiting up to
-			// 30000 ms; the service and logger created here are owned and disposed by this
+			// the default timeout; the service and logger created here are owned and disposed by this
 			// instance.
-			AmqpConnectionManager.Instance.OpenConnection(30000);
+			AmqpConnectionManager.Instance.OpenConnection(TestMonitorClientConstants.GlobalDefaultTimeoutMilliseconds);
 
 			MessageService = new MessageService(serviceName);
 			_ownsMessageService = true;
