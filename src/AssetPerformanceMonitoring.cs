@@ -101,7 +101,6 @@ namespace NationalInstruments.Skyline.TestMonitorClient
         /// <param name="allAssetsResult">An out param which will have the formatted json returned by the GetAssetsForIngestion.</param>
         public void FormatQueryAssetJson(out string allAssetsResult)
         {
-            object errors = null;
             // The result always takes the form allAssetIds={"<id>"}; on error the ID is left out,
             // giving allAssetIds={""}.
             allAssetsResult = "allAssetIds={\"";
@@ -109,7 +108,7 @@ namespace NationalInstruments.Skyline.TestMonitorClient
             string fileId = AssetPerformanceManagement.Instance.QueryAssetsForFileIngestion();
             // Errors must be collected and disposed before HasErrors is read, because that flag
             // reflects this collection.
-            AssetPerformanceManagement.Instance.GetErrorsAndDispose(out errors);
+            AssetPerformanceManagement.Instance.GetErrorsAndDispose(out object errors);
             if (!AssetPerformanceManagement.Instance.HasErrors)
             {
                 AssetPerformanceManagement.Instance.LogInfoMessage($"fileId returned from Query : {fileId}");
@@ -133,9 +132,8 @@ namespace NationalInstruments.Skyline.TestMonitorClient
         /// <param name="emailSubject">The subject name of the email</param>
         public void UploadFileResultMetadata(int metadataConfigurationSocketIndex, object asset, bool uploadById, string filePath, string fileID, object shareduser, object addressGroups, string emailTemplate, string notificationMessage, string emailSubject)
         {
-            string serverFileId;
             // Attach the metadata to the file.
-            serverFileId = UploadFile(uploadById, filePath, fileID);
+            string serverFileId = UploadFile(uploadById, filePath, fileID);
             // metadataConfigurationSocketIndex is not used here; the metadata comes only from
             // these arguments.
             AssetPerformanceManagement.Instance.AttachFileMetadata(serverFileId, asset, shareduser, addressGroups, emailTemplate, notificationMessage, emailSubject);

@@ -70,8 +70,7 @@ namespace NationalInstruments.Skyline.TestMonitorClient
         /// </summary>
         private void InvokePropertyChanged([CallerMemberName]string propertyName = null)
         {
-            PropertyChangedEventArgs e = new PropertyChangedEventArgs(propertyName);
-            PropertyChanged?.Invoke(this, e);
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
     }
 }

@@ -58,8 +58,7 @@ namespace NationalInstruments.Skyline.TestMonitorClient
         /// <returns>Report ID</returns>
         public async Task<string> CaptureCalibratableAssetsReportAsync(string systemId)
         {
-            var reportId = await _apm.QueryAssetsForFileIngestionByMinionIdAsync(systemId);
-            return reportId;
+            return await _apm.QueryAssetsForFileIngestionByMinionIdAsync(systemId);
         }
 
         /// <summary>

@@ -617,7 +617,7 @@ namespace NationalInstruments.Skyline.TestMonitorClient
         {
             if (_knownReports.TryGetValue(filepath, out List<string> ids))
             {
-                _knownReports[filepath].Add(resultId);
+                ids.Add(resultId);
             }
             else
             {

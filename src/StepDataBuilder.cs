@@ -18,15 +18,11 @@ namespace NationalInstruments.Skyline.TestMonitorClient
         {
             try
             {
-                var multipleParamsBuilder = new MultipleReportEntryDataBuilder();
-                var data = multipleParamsBuilder.BuildStepData(result);
-                return data;
+                return new MultipleReportEntryDataBuilder().BuildStepData(result);
             }
             catch (COMException)
             {
-                var singleParamBuilder = new SingleReportEntryDataBuilder();
-                var data = singleParamBuilder.BuildStepData(result);
-                return data;
+                return new SingleReportEntryDataBuilder().BuildStepData(result);
             }
         }
 
@@ -34,13 +30,11 @@ namespace NationalInstruments.Skyline.TestMonitorClient
 
         protected StepData BuildStepData(PropertyObject result)
         {
-            var data = new StepData()
+            return new StepData()
             {
                 Text = GetReportText(result),
                 Parameters = BuildParameters(result)
             };
-
-            return data;
         }
 
         protected string GetTestStandValueByKeyAsString(PropertyObject propertyObject, string lookupString)

@@ -98,9 +98,8 @@ namespace NationalInstruments.Skyline.TestMonitorClient.Steps
                 return emptyResult;
             }
 
-            var templates = queryResponse.Result;
             int index = 0;
-            foreach (var template in templates)
+            foreach (var template in queryResponse.Result)
             {
                 var item = context.Engine.NewPropertyObject(PropertyValueTypes.PropValType_Number, false, string.Empty, 0);
                 item.SetValString("Id", InsertIfMissing, template.Id);
@@ -136,10 +135,9 @@ namespace NationalInstruments.Skyline.TestMonitorClient.Steps
                 return emptyResult;
             }
 
-            var addressGroups = queryResponse.Result;
             // Select pairs each group with its position so it lands at the same offset in the
             // array.
-            foreach (var template in addressGroups.Select((item, index) => new { index, item }))
+            foreach (var template in queryResponse.Result.Select((item, index) => new { index, item }))
             {
                 var addressGroup = context.Engine.NewPropertyObject(PropertyValueTypes.PropValType_Number, false, string.Empty, 0);
                 addressGroup.SetValString("Id", InsertIfMissing, template.item.Id);
