@@ -85,17 +85,17 @@ namespace NationalInstruments.Skyline.TestMonitorClient.Steps
             var reporter = ReporterRegistry.Instance.GetSocketReporter(socketThread);
             // Starts as an empty array of containers; each template is inserted at the next
             // offset.
-            var emptyResult = context.Engine.NewPropertyObject(PropertyValueTypes.PropValType_Number, true, string.Empty, 0);
+            var results = context.Engine.NewPropertyObject(PropertyValueTypes.PropValType_Number, true, string.Empty, 0);
             if (reporter == null)
             {
-                return emptyResult;
+                return results;
             }
 
             var api = new SmtpAmqpApi(reporter);
             ResultTuple<List<SmtpTemplateListItem>> queryResponse = api.GetTemplateListItems();
             if (queryResponse == null || queryResponse.HasError)
             {
-                return emptyResult;
+                return results;
             }
 
             int index = 0;
@@ -105,14 +105,14 @@ namespace NationalInstruments.Skyline.TestMonitorClient.Steps
                 item.SetValString("Id", InsertIfMissing, template.Id);
                 item.SetValString("Name", InsertIfMissing, template.Name);
                 item.SetValString("Description", InsertIfMissing, template.Description);
-                emptyResult.SetPropertyObjectByOffset(index, InsertIfMissing, item);
+                results.SetPropertyObjectByOffset(index, InsertIfMissing, item);
                 index++;
             }
 
             // context as PropertyObject is a dynamic cast necessary to set the object through COM.
             // Setting directly generates a Cast Invalid error
-            ((PropertyObject)context).SetPropertyObject(location, InsertIfMissing, emptyResult);
-            return emptyResult;
+            ((PropertyObject)context).SetPropertyObject(location, InsertIfMissing, results);
+            return results;
         }
 
         /// <summary>
@@ -122,39 +122,39 @@ namespace NationalInstruments.Skyline.TestMonitorClient.Steps
         public PropertyObject GetAddressGroupInfo(int socketThread, string location, SequenceContext context)
         {
             var reporter = ReporterRegistry.Instance.GetSocketReporter(socketThread);
-            var emptyResult = context.Engine.NewPropertyObject(PropertyValueTypes.PropValType_Number, true, string.Empty, 0);
+            var results = context.Engine.NewPropertyObject(PropertyValueTypes.PropValType_Number, true, string.Empty, 0);
             if (reporter == null)
             {
-                return emptyResult;
+                return results;
             }
 
             var api = new SmtpAmqpApi(reporter);
             ResultTuple<List<SmtpAddressGroupEntry>> queryResponse = api.GetAddressGroups();
             if (queryResponse == null || queryResponse.HasError)
             {
-                return emptyResult;
+                return results;
             }
 
             // Select pairs each group with its position so it lands at the same offset in the
             // array.
-            foreach (var template in queryResponse.Result.Select((item, index) => new { index, item }))
+            foreach (var entry in queryResponse.Result.Select((item, index) => new { index, item }))
             {
                 var addressGroup = context.Engine.NewPropertyObject(PropertyValueTypes.PropValType_Number, false, string.Empty, 0);
-                addressGroup.SetValString("Id", InsertIfMissing, template.item.Id);
-                addressGroup.SetValString("Name", InsertIfMissing, template.item.Name);
-                var toItems = ConvertToPropertyObject(template.item.ToAddresses, context.Engine);
+                addressGroup.SetValString("Id", InsertIfMissing, entry.item.Id);
+                addressGroup.SetValString("Name", InsertIfMissing, entry.item.Name);
+                var toItems = ConvertToPropertyObject(entry.item.ToAddresses, context.Engine);
                 addressGroup.SetPropertyObject("ToAddresses", InsertIfMissing, toItems);
-                var ccItems = ConvertToPropertyObject(template.item.CcAddresses, context.Engine);
+                var ccItems = ConvertToPropertyObject(entry.item.CcAddresses, context.Engine);
                 addressGroup.SetPropertyObject("CcAddresses", InsertIfMissing, ccItems);
-                var bccItems = ConvertToPropertyObject(template.item.BccAddresses, context.Engine);
+                var bccItems = ConvertToPropertyObject(entry.item.BccAddresses, context.Engine);
                 addressGroup.SetPropertyObject("BccAddresses", InsertIfMissing, bccItems);
-                emptyResult.SetPropertyObjectByOffset(template.index, InsertIfMissing, addressGroup);
+                results.SetPropertyObjectByOffset(entry.index, InsertIfMissing, addressGroup);
             }
 
             // context as PropertyObject is a dynamic cast necessary to set the object through COM.
             // Setting directly generates a Cast Invalid error
-            ((PropertyObject)context).SetPropertyObject(location, InsertIfMissing, emptyResult);
-            return emptyResult;
+            ((PropertyObject)context).SetPropertyObject(location, InsertIfMissing, results);
+            return results;
         }
 
         /// <summary>
