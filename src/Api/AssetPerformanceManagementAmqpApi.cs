@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using NationalInstruments.Skyline.MessageBus;
+using NationalInstruments.Skyline.MessageBus.Errors;
 using NationalInstruments.Skyline.SkylineMessageLibrary.AssetPerformanceManagementMessages;
 using NationalInstruments.Skyline.SkylineMessageLibrary.AssetPerformanceManagementMessageObjects;
 using System.Threading.Tasks;
@@ -37,7 +38,7 @@ namespace NationalInstruments.Skyline.TestMonitorClient.Api
             }
 
             // No response in time is raised as RequestTimedOut.
-            if (response == null) throw new SkylineException(new Error(NationalInstruments.Skyline.MessageBus.Errors.SkylineErrorCodes.RequestTimedOut));
+            if (response == null) throw new SkylineException(new Error(SkylineErrorCodes.RequestTimedOut));
             if (response.HasError) {
                 throw new SkylineException(response.Error);
             }
